@@ -242,7 +242,7 @@ namespace AviScreenSaver
 			// 
 			// ScreenSaverForm
 			// 
-			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.BackColor = System.Drawing.Color.Black;
 			this.ClientSize = new System.Drawing.Size(292, 273);
 			this.Controls.Add(this.panelVideo);
@@ -302,6 +302,32 @@ namespace AviScreenSaver
 		private void axWindowsMediaPlayer_KeyDownEvent(object sender, AxMicrosoft.MediaPlayer.Interop._WMPOCXEvents_KeyDownEvent e)
 		{
 			this.CloseForm();
+		}
+
+		private void axWindowsMediaPlayer_MouseDownEvent(object sender, AxMicrosoft.MediaPlayer.Interop._WMPOCXEvents_MouseDownEvent e)
+		{
+			this.OnMouse(new Point(e.fX, e.fY), true);
+		}
+
+		private void axWindowsMediaPlayer_MouseMoveEvent(object sender, AxMicrosoft.MediaPlayer.Interop._WMPOCXEvents_MouseMoveEvent e)
+		{
+			this.OnMouse(new Point(e.fX, e.fY), false);
+		}
+
+		private void OnMouseEvent(object sender, MouseEventArgs e)
+		{
+			this.OnMouse(e.Location, e.Clicks > 0);
+		}
+
+		/// <summary>
+		/// The first mouse event only records the position; a later move elsewhere, or a click,
+		/// closes the form.
+		/// </summary>
+		private void OnMouse(Point p, bool click)
+		{
+			if (!MouseXY.IsEmpty && (click || MouseXY != p))
+				this.CloseForm();
+			MouseXY = p;
 		}
 
 		/// <summary>
