@@ -6,9 +6,9 @@ namespace AviScreenSaver
 	/// <summary>
 	/// Preview: a caption drawn as a child of the window whose handle Windows gives with /p
 	/// </summary>
-	public class Splash : System.Windows.Forms.Form
+	public class Splash : Form
 	{
-		private System.Windows.Forms.Label labelCaption;
+		private Label labelCaption;
 		IntPtr ParentHandle;
 
 		public Splash(IntPtr parent)
@@ -35,9 +35,9 @@ namespace AviScreenSaver
 
 		private void InitializeComponent()
 		{
-			this.labelCaption = new System.Windows.Forms.Label();
+			this.labelCaption = new Label();
 			this.SuspendLayout();
-			this.labelCaption.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.labelCaption.Dock = DockStyle.Fill;
 			this.labelCaption.ForeColor = System.Drawing.Color.White;
 			this.labelCaption.Name = "labelCaption";
 			this.labelCaption.Text = "AVI Screen Saver";
@@ -45,7 +45,7 @@ namespace AviScreenSaver
 			this.BackColor = System.Drawing.Color.Black;
 			this.ClientSize = new System.Drawing.Size(152, 112);
 			this.Controls.Add(this.labelCaption);
-			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.FormBorderStyle = FormBorderStyle.None;
 			this.Name = "Splash";
 			this.ResumeLayout(false);
 		}

@@ -81,12 +81,6 @@ namespace AxMicrosoft.MediaPlayer.Interop
 		public event _WMPOCXEvents_MouseMoveEventHandler MouseMoveEvent;
 		public event _WMPOCXEvents_KeyDownEventHandler KeyDownEvent;
 
-		public AxWindowsMediaPlayer()
-		{
-			BackColor = Color.Black;
-			ForeColor = Color.White;
-		}
-
 		public WMPLibrary mediaCollection => library;
 		public WMPLibrary playlistCollection => library;
 		public AxWindowsMediaPlayer Ctlcontrols => this;
@@ -106,7 +100,7 @@ namespace AxMicrosoft.MediaPlayer.Interop
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			if (playing && currentPlaylist?.count > 0)
-				TextRenderer.DrawText(e.Graphics, Path.GetFileName(currentPlaylist.get_Item(0).sourceURL), Font, ClientRectangle, ForeColor);
+				TextRenderer.DrawText(e.Graphics, Path.GetFileName(currentPlaylist.get_Item(0).sourceURL), Font, ClientRectangle, Color.White);
 		}
 	}
 }
