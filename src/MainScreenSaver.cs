@@ -25,7 +25,12 @@ namespace AviScreenSaver {
 					case "/s":
 
 						for (int scrn = Screen.AllScreens.GetLowerBound(0); scrn<= Screen.AllScreens.GetUpperBound(0); scrn++)
-							Application.Run(new ScreenSaverForm(scrn));
+						{
+							Form form = new ScreenSaverForm(scrn);
+							form.Closed += delegate { Application.Exit(); };
+							form.Show();
+						}
+						Application.Run();
 						break;
 					case "/p":
 

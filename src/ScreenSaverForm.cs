@@ -93,7 +93,7 @@ namespace AviScreenSaver
 		private void SetVideo()
 		{
             this.Bounds = Screen.AllScreens[this.ScreenNumber].Bounds;
-			this.panelVideo.Bounds = this.Bounds;
+			this.panelVideo.Bounds = this.ClientRectangle;
 			
 			// Rows and columns must be positive. Integer division can leave a strip at the right
 			// and bottom, e.g. 1920/7 = 274 and 7*274 = 1918, which leaves 2 pixels uncovered.
@@ -178,9 +178,9 @@ namespace AviScreenSaver
 			foreach(Control ctrl in this.panelVideo.Controls)
 			{
 				iVideo++;
-				// Each frame gets its own numbered playlist, 1..n in control order, so frames
-				// don't share one playlist.
-				string currplaylistname = PlaylistName + iVideo;
+				// Each frame gets its own playlist, numbered by screen and 1..n in control order, so
+				// frames don't share one playlist.
+				string currplaylistname = PlaylistName + ScreenNumber + "-" + iVideo;
 				string[] playlistfiles;
 				// Shuffle returns a new array for each frame, so frames get their own order.
 				// Otherwise all frames share the same array.
@@ -268,6 +268,10 @@ namespace AviScreenSaver
 		}
 
 		/// <summary>
+		/// Shared, so shuffles in a row differ
+		/// </summary>
+		static Random random = new Random();
+		/// <summary>
 		/// Returns a random permutation of the list, leaving the input unchanged. An empty list
 		/// yields an empty array.
 		/// </summary>
@@ -281,7 +285,6 @@ namespace AviScreenSaver
 				tracker[i]=false;
 			}
 	
-			Random random = new Random();
 			int rndroll;
 			int x=0;
 	
