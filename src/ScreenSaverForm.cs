@@ -142,22 +142,22 @@ namespace AviScreenSaver
 			TopMost = true;
 
 			string PlaylistName = "NORDELOR Video ScreenSaver Playlist";
-			string[] folderfiles=null;
+			string[] listedfiles=null;
 
-			// FileToPlay is a comma-separated list. When it is empty, folderfiles stays null and
+			// FileToPlay is a comma-separated list. When it is empty, listedfiles stays null and
 			// only folder files are used.
 			if (this.ScreenSettings.FileToPlay != String.Empty)
 			{
 				char[] seperator = new char[1];
 				seperator[0]=',';
-				folderfiles = this.ScreenSettings.FileToPlay.Split(seperator);
+				listedfiles = this.ScreenSettings.FileToPlay.Split(seperator);
 			}
 			
 			//Get Folder Files and add them to list
 			string[] currfiles = GetFolderFiles(this.ScreenSettings.FolderToPlay);
 			int iFilesCount=0;
-			if (folderfiles!=null)
-				iFilesCount+=folderfiles.Length;
+			if (listedfiles!=null)
+				iFilesCount+=listedfiles.Length;
 			if (currfiles!=null)
 				iFilesCount+=currfiles.Length;
 
@@ -165,10 +165,10 @@ namespace AviScreenSaver
 			string[] files = new string[iFilesCount];
 	
 			int ioffset=0;
-			if (folderfiles!=null)
+			if (listedfiles!=null)
 			{
-				folderfiles.CopyTo(files,ioffset);
-				ioffset=folderfiles.Length;
+				listedfiles.CopyTo(files,ioffset);
+				ioffset=listedfiles.Length;
 			}
 			if (currfiles!=null)
 				currfiles.CopyTo(files,ioffset);
