@@ -35,8 +35,7 @@ namespace AviScreenSaver {
 					case "/p":
 
 						// Preview mode
-						IntPtr x = new IntPtr(Convert.ToInt64(args[1]));
-						Application.Run(new Splash(x));
+						Application.Run(new Splash(new IntPtr(Convert.ToInt64(args[1]))));
 						break;
 					default:
 

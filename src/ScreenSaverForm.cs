@@ -148,9 +148,7 @@ namespace AviScreenSaver
 			// only folder files are used.
 			if (this.ScreenSettings.FileToPlay != String.Empty)
 			{
-				char[] seperator = new char[1];
-				seperator[0]=',';
-				listedfiles = this.ScreenSettings.FileToPlay.Split(seperator);
+				listedfiles = this.ScreenSettings.FileToPlay.Split(',');
 			}
 			
 			//Get Folder Files and add them to list
